@@ -80,10 +80,10 @@ public class DPStaticImage : MonoBehaviour {
 					normal.Apply();
 				}
 			} else {
-				// These alpha changes are never written back with SetPixels, so the texture keeps
-				// its own alpha.
 				Color[] colors = normal.GetPixels();
 				for (int i=0; i<colors.Length; ++i) colors[i].a = 0;
+				normal.SetPixels(colors);
+				normal.Apply();
 			}
 			
 			matNormalmap.SetTexture("_BumpMap", normal);

@@ -169,7 +169,8 @@ public class FauxPlayerGravityBody : FauxGravityBody {
 		// only interpolate.
 		if (!netman.raceStatus){ return; }
 		if (networkView.isMine) {
-			PlayerControl();
+			if (IsCPU) CPUControl();
+			else PlayerControl();
 		} else {
 			SyncedMovement();
 		}

@@ -23,7 +23,7 @@ public class MoveParaPosicaoQuandoPerto : MonoBehaviour {
 		func = Tools.getEase(easingType);
 		realBlock = transform.Find("bloco").GetComponent<DPEntity>();
 		dpe = GetComponent<DPEntity>();
-		player = DPEngine.GetInstance("Player");
+		player = DPEngine.GetInstance("player");
 		Destino = realBlock.transform.position;
 		// The block starts at the offset origin and moves back to its placed position while the
 		// player is in contact.

@@ -149,12 +149,14 @@ public class NetworkManager : MonoBehaviour {
 		// list.
 		MasterServer.RegisterHost(typeName, "RACE" + Random.Range(1, 7000));
 		SpawnPlayer();
+		if (OnInitialized != null) OnInitialized();
 	}
 
     void OnConnectedToServer()
 	{
 		Debug.Log("Cliente connectado!");
 		SpawnPlayer2();
+		if (OnConnected != null) OnConnected();
 	}
 
 	/// <summary>
