@@ -42,6 +42,15 @@ static class Cena {
 		return g.GetComponent<FauxPlayerGravityBody>();
 	}
 
+	// The craft crosses the lap line and leaves it
+	public static void Volta(Component nave) {
+		Vector3 linha = GameObject.Find("LapDetector").transform.position;
+		nave.transform.position = linha;
+		Host.Run(1);
+		nave.transform.position = linha + new Vector3(5, 0, 0);
+		Host.Run(1);
+	}
+
 	public static string Hud(Component nave) { return nave.transform.Find("CameraStereo/UICamera/Notice").GetComponent<TextMesh>().text; }
 
 	public static void Perto(Vector3 esperado, Vector3 visto, float margem = 0.05f) {

@@ -164,16 +164,12 @@ public class JobsTests {
 		FauxPlayerGravityBody nave = Anfitriao();
 		GameObject.Find("Network").GetComponent<NetworkView>().RPC("SetRaceStart", RPCMode.All);
 		Segundos(10.1f);
-		Vector3 linha = GameObject.Find("LapDetector").transform.position, fora = linha + new Vector3(5, 0, 0);
-		for (int volta = 1; volta <= 3; volta++) {
-			nave.transform.position = linha;
-			Host.Run(1);
-			if (volta == 3) break;
+		for (int volta = 1; volta <= 2; volta++) {
+			Volta(nave);
 			Assert.StartsWith("Lap: " + volta + "\nTime: 00:00:0", Hud(nave));
-			Assert.False(Rpc("Perdeu Others"));
-			nave.transform.position = fora;
-			Host.Run(1);
 		}
+		Assert.False(Rpc("Perdeu Others"));
+		Volta(nave);
 		Assert.Equal("You win!", Hud(nave));
 		Assert.True(Rpc("Perdeu Others"));
 	}
@@ -313,7 +309,9 @@ public class JobsTests {
 		Assert.Equal("off", ouvinte.ultima);
 		GameObject cp1 = GameObject.Find("checkpoint1"), cp2 = GameObject.Find("checkpoint2");
 		player.x = 60;
-		Segundos(0.4f);
+		Host.Run(7);
+		Assert.InRange(cp1.transform.Find("santahead").localScale.x, 0.15f, 0.3f);
+		Segundos(0.3f);
 		Assert.Equal("on", ouvinte.ultima);
 		Assert.Equal(1, cp1.transform.GetComponentInChildren<Animator>().GetInteger("state"));
 		Assert.Equal(1, cp1.GetComponent<AudioSource>().playCount);
