@@ -88,7 +88,9 @@ namespace UnityEngine {
 				foreach (Collider c in caixas) {
 					if (c.gameObject == rb.gameObject) continue;
 					if (!c.isTrigger && Sobrepoe(meu, c, 0)) Empurra(rb, meu, c);
-					if (Sobrepoe(meu, c, c.isTrigger ? 0 : pele)) (c.isTrigger ? novosGatilhos : novosContatos).Add(Tuple.Create(meu, c));
+					HashSet<Tuple<Collider, Collider>> pares = c.isTrigger ? novosGatilhos : novosContatos;
+					// Two bodies make one pair
+					if (Sobrepoe(meu, c, c.isTrigger ? 0 : pele) && !pares.Contains(Tuple.Create(c, meu))) pares.Add(Tuple.Create(meu, c));
 				}
 			}
 			foreach (var p in novosGatilhos.Except(gatilhos)) { Host.Send(p.Item1.gameObject, "OnTriggerEnter", p.Item2); Host.Send(p.Item2.gameObject, "OnTriggerEnter", p.Item1); }
