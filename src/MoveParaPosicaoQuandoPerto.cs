@@ -5,6 +5,7 @@ public class MoveParaPosicaoQuandoPerto : MonoBehaviour {
 
 	private Vector3 Origem;
 	private Vector3 Destino;
+	private Vector3 Partida;
 	private DPEntity player;
 	private bool ativa;
 	public EasingType easingType;
@@ -29,6 +30,7 @@ public class MoveParaPosicaoQuandoPerto : MonoBehaviour {
 		// player is in contact.
 		Origem = Destino + OrigemOffset;
 		realBlock.transform.position = Origem;
+		Partida = Origem;
 	}
 	
 	// Update is called once per frame
@@ -36,15 +38,17 @@ public class MoveParaPosicaoQuandoPerto : MonoBehaviour {
 		if (player == null) return;
 		if (dpe.CollideTypes(tipos, dpe.x, dpe.y) != null) {
 			// The timer restarts and the sound plays only when contact starts or ends, not every
-			// frame.
+			// frame; the block moves on from where it stands then.
 			if (!ativa) {
 				timer = 0;
+				Partida = realBlock.transform.position;
 				audio.Play ();
 			}
 			ativa = true;
 		} else { 
 			if (ativa) {
 				timer = 0;
+				Partida = realBlock.transform.position;
 				audio.Play ();
 			}
 			ativa = false;
@@ -66,7 +70,7 @@ public class MoveParaPosicaoQuandoPerto : MonoBehaviour {
 			return;
 		}
 		
-		realBlock.transform.position = Vector3.Lerp(Origem, Destino, func(per));
+		realBlock.transform.position = Vector3.Lerp(Partida, Destino, func(per));
 		
 	}
 	
@@ -78,7 +82,7 @@ public class MoveParaPosicaoQuandoPerto : MonoBehaviour {
 			return;
 		}
 
-		realBlock.transform.position = Vector3.Lerp(Destino, Origem, func(per));
+		realBlock.transform.position = Vector3.Lerp(Partida, Origem, func(per));
 	}
 
 	void OnDrawGizmos() {

@@ -19,7 +19,7 @@ public class NetworkManager : MonoBehaviour {
 	/// <summary>
 	/// Allows one client besides the host, so a match has exactly two racers.
 	/// </summary>
-	private const int maxConnections = 2;
+	private const int maxConnections = 1;
 	public GameObject playerPrefab;
 
 	private HostData[] hostList;

@@ -57,6 +57,8 @@ namespace UnityEngine {
 		/// <summary>What the stand-in was asked: the address and port connected to or served on.</summary>
 		public static string address;
 		public static int port;
+		/// <summary>The clients that the server lets in, as InitializeServer was told.</summary>
+		public static int maxConnections;
 		/// <summary>The RPCs sent, by sender, as "name mode".</summary>
 		public static List<KeyValuePair<NetworkPlayer, string>> rpcs = new List<KeyValuePair<NetworkPlayer, string>>();
 
@@ -64,7 +66,7 @@ namespace UnityEngine {
 			isServer = isClient = false;
 			player = new NetworkPlayer(0);
 			address = null;
-			port = 0;
+			port = maxConnections = 0;
 			rpcs.Clear();
 			MasterServer.hosts.Clear();
 		}
@@ -76,6 +78,7 @@ namespace UnityEngine {
 		public static void InitializeServer(int connections, int listenPort, bool useNat) {
 			isServer = true;
 			port = listenPort;
+			maxConnections = connections;
 			Host.Broadcast("OnServerInitialized");
 		}
 

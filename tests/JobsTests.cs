@@ -40,6 +40,7 @@ public class JobsTests {
 		Host.Run(1);
 		Assert.True(Network.isServer);
 		Assert.Equal(25001, Network.port);
+		Assert.Equal(1, Network.maxConnections);
 		Assert.Contains("Servidor Registrado com Sucesso!", Host.log);
 		MasterServer.RequestHostList("DVN_RACEND");
 		int n = int.Parse(MasterServer.PollHostList().Single().gameName.Substring(4));
@@ -423,6 +424,13 @@ public class JobsTests {
 		Segundos(0.6f);
 		Assert.Equal(new Vector3(120, 70, 0), bloco.transform.position);
 		Assert.Equal(2, gatilho.GetComponent<AudioSource>().playCount);
+		// Left mid-way, the block turns back from where it stands
+		player.x = 120;
+		Segundos(0.25f);
+		float y = bloco.transform.position.y;
+		player.x = 0;
+		Host.Run(1);
+		Assert.InRange(bloco.transform.position.y, y, y + 2);
 	}
 
 	[Fact]
