@@ -10,7 +10,7 @@ public class NetworkManager : MonoBehaviour {
 	private const string typeName = "DVN_RACEND";
 	private string gameName = "RACE";
 	private float btnWidth = 0.2f;
-	private float btnHeiht = 0.1f;
+	private float btnHeight = 0.1f;
 
 	/// <summary>
 	/// Used both to host and for direct IP connects, so host and client must agree on it.
@@ -56,7 +56,7 @@ public class NetworkManager : MonoBehaviour {
     void Awake()
     {
         btnWidth = 0.2f * Screen.width;
-        btnHeiht = 0.1f * Screen.height;
+        btnHeight = 0.1f * Screen.height;
         NetworkManager.TempoInicio = 0;
     }
 
@@ -71,7 +71,7 @@ public class NetworkManager : MonoBehaviour {
         // Recomputed every frame so the buttons follow window resizes; for example a 1280 by 720
         // screen gives 256 by 72 buttons.
         btnWidth = 0.2f * Screen.width;
-        btnHeiht = 0.1f * Screen.height;
+        btnHeight = 0.1f * Screen.height;
 
         if (!Network.isClient && !Network.isServer)
         {
@@ -84,7 +84,7 @@ public class NetworkManager : MonoBehaviour {
                     // Buttons sit in a column at three button widths from the left, each 1.1
                     // button heights below the last; with 72-pixel buttons the rows start at 72,
                     // 151.2, 230.4.
-                    if (GUI.Button(new Rect(btnWidth * 3f, (btnHeiht + ((btnHeiht * 1.1f) * i)), btnWidth, btnHeiht), hostList[i].gameName))
+                    if (GUI.Button(new Rect(btnWidth * 3f, (btnHeight + ((btnHeight * 1.1f) * i)), btnWidth, btnHeight), hostList[i].gameName))
                         JoinServer(hostList[i]);
                 }
             }
@@ -147,7 +147,7 @@ public class NetworkManager : MonoBehaviour {
         Debug.Log("Servidor Iniciado");
 		// The random suffix from 1 to 6999 keeps the names of different hosts from clashing in the
 		// list.
-		MasterServer.RegisterHost(typeName, "RACE" + Random.Range(1, 7000));
+		MasterServer.RegisterHost(typeName, gameName + Random.Range(1, 7000));
 		SpawnPlayer();
 		if (OnInitialized != null) OnInitialized();
 	}
