@@ -20,7 +20,7 @@ public class FauxPlayerGravityBody : FauxGravityBody {
 	private Lap lapman;
 	private TextMesh tm;
 	private Transform nave;
-	private float forceVal = 0;
+	private float baseMaxSpeed = 0;
 	
 	private bool Iniciou = false;
 	private bool preStart = false;
@@ -43,7 +43,7 @@ public class FauxPlayerGravityBody : FauxGravityBody {
 	public float DesaccelerationFactor = 1.0f;
 	
 	void Awake () {
-		forceVal = m_MaxSpeed;
+		baseMaxSpeed = m_MaxSpeed;
 		rigidbody.WakeUp();
 		rigidbody.useGravity = false;
 		rigidbody.freezeRotation = true;
@@ -179,7 +179,6 @@ public class FauxPlayerGravityBody : FauxGravityBody {
 	void CPUControl() {
 		// Rotate
 		float hor = 0;
-		float forc = m_Force;
 		
 		if (hor != 0) {
 			Vector3 rotation = Quaternion.AngleAxis(m_RotateSpeed*hor*Time.deltaTime, transform.up) * transform.forward;
@@ -189,10 +188,8 @@ public class FauxPlayerGravityBody : FauxGravityBody {
 		if (m_Attractor != null) m_Attractor.Attract(this);
 		
 		if (rigidbody.velocity.magnitude < m_MaxSpeed) {
-			rigidbody.AddForce(transform.rotation*Vector3.forward*forc);
+			rigidbody.AddForce(transform.rotation*Vector3.forward*m_Force);
 		}
-
-		Vector3 legVelocity = Vector3.Project(rigidbody.velocity, transform.forward);
 
 		rigidbody.AddForce(-rigidbody.velocity*1.8f);
 	}
@@ -225,8 +222,6 @@ public class FauxPlayerGravityBody : FauxGravityBody {
 		}
 
 
-		Vector3 legVelocity = Vector3.Project(rigidbody.velocity, transform.forward);
-
 		// Drag proportional to velocity keeps the craft from sliding forever.
 		rigidbody.AddForce(-rigidbody.velocity*1.8f);
 	}
@@ -251,16 +246,16 @@ public class FauxPlayerGravityBody : FauxGravityBody {
 	}
 	
 	IEnumerator Dano() {
-		float TurboTime = 1.0f;
-		float maxVel = forceVal;
+		float DanoTime = 1.0f;
+		float maxVel = baseMaxSpeed;
 		float velMul = 0.2f;
-		// Speed drops to 20% for one second and then goes back to forceVal, the base speed saved
+		// Speed drops to 20% for one second and then goes back to baseMaxSpeed, the base speed saved
 		// in Awake.
 		m_MaxSpeed *= velMul;
 
 		networkView.RPC("danoRotate", RPCMode.All);
 		Debug.Log ("levou dano");
-		yield return new WaitForSeconds(TurboTime);
+		yield return new WaitForSeconds(DanoTime);
 
 		m_MaxSpeed = maxVel;
 		yield return null;
@@ -290,7 +285,7 @@ public class FauxPlayerGravityBody : FauxGravityBody {
 	
 	IEnumerator Turbo() {
 		float TurboTime = 1.0f;
-		float maxVel = forceVal;
+		float maxVel = baseMaxSpeed;
 		float velMul = 1.5f;
 		// Turbo raises the speed cap by 50% for one second, then restores the base speed.
 		m_MaxSpeed *= velMul;
