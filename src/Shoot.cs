@@ -30,8 +30,8 @@ public class Shoot : MonoBehaviour {
 				canShoot = false;
 				// Spawns 4 units in front of the camera so the bullet does not begin inside the
 				// shooter.
-				GameObject bullet = Network.Instantiate(bulletPrefab, CameraTransf.transform.position + 4*CameraTransf.transform.forward,
-				                        CameraTransf.rotation, 0) as GameObject;
+				Network.Instantiate(bulletPrefab, CameraTransf.transform.position + 4*CameraTransf.transform.forward,
+				                        CameraTransf.rotation, 0);
 				// Allows at most one shot every 0.2 seconds while a fire button is held.
 				Invoke("podeAtirar", 0.2f);
 			}
